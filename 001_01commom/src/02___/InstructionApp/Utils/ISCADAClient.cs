@@ -1,0 +1,12 @@
+using InstructionApp.Model;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace InstructionApp.Utils
+{
+    public interface ISCADAClient
+    {
+        Task<EcsTagVO> ReadTag(string tagUrl);
+        Task WriteTags(Dictionary<string, string> tags);
+    }
+}
