@@ -1,4 +1,3 @@
-using _01commom.Helper;
 using _01commom.model;
 using AntDesign;
 using Instruction_frant.components;
