@@ -208,7 +208,7 @@ namespace Instruction_frant.Pages
 						this.materialList = data.data;
 						if (this.materialList == null || this.materialList.Count() <= 0)
 						{
-                            ImgAddress = $"http://192.168.10.1:8089/{StationName}/1.jpg?time={DateTime.Now}";
+                            ImgAddress = $"{LRService.GetBaseUrl()}{StationName}/1.jpg?time={DateTime.Now}";
                             this._message.Error("当前订单无物料信息");
                           
                             return;
@@ -267,7 +267,7 @@ namespace Instruction_frant.Pages
                                 this.material = Dic[1];
                                 this.ImgIndex = this.IndexDic[1];
                             }
-                            ImgAddress = $"http://192.168.10.1:8089/{StationName}/{ImgIndex}.jpg?time={DateTime.Now}";
+                            ImgAddress = $"{LRService.GetBaseUrl()}{StationName}/{ImgIndex}.jpg?time={DateTime.Now}";
                             txtValue = 0;
                         }
                         InvokeAsync(StateHasChanged);
@@ -324,7 +324,7 @@ namespace Instruction_frant.Pages
                     StationName = resault.Data.StationName;
                     if (this.materialList == null || this.materialList.Count() <= 0)
                     {
-                        ImgAddress = $"http://192.168.10.1:8089/{StationName}/1.jpg?time={DateTime.Now}";
+                        ImgAddress = $"{LRService.GetBaseUrl()}{StationName}/1.jpg?time={DateTime.Now}";
 
                         await this._message.Error("当前订单无物料信息");
                         this.Flag = false;
@@ -338,6 +338,8 @@ namespace Instruction_frant.Pages
                         this.Flag = false;
                         return;
                     }
+                    Dic = new Dictionary<int, InstructionMaterial>();
+                    IndexDic = new Dictionary<int, int>();
                     ////把物料进行展开
                     int indexnum = 1;
                     for (int i = 0; i < this.materialList.Count(); i++)
@@ -353,7 +355,7 @@ namespace Instruction_frant.Pages
                     try
                     {
                         this.material = Dic[this.step > 0 ? this.step : 1];
-                        this.material90_3 = this.materialList90_3[this.step90_3 == 0 ? 1 : this.step90_3 - 1];
+                        this.material90_3 = this.materialList90_3[this.step90_3 == 0 ? 0 : this.step90_3 - 1];
                         this.ImgIndex = IndexDic[this.step > 0 ? this.step : 1];
 
                     }
@@ -366,7 +368,7 @@ namespace Instruction_frant.Pages
                     Count = resault.Data.Count;
                 }
 
-                ImgAddress = $"http://192.168.10.1:8089/{StationName}/{ImgIndex}.jpg?time={DateTime.Now}";
+                ImgAddress = $"{LRService.GetBaseUrl()}{StationName}/{ImgIndex}.jpg?time={DateTime.Now}";
                 this.Flag = false;
                 this.StateHasChanged();
 
