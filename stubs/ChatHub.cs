@@ -1,0 +1,11 @@
+using Microsoft.AspNetCore.SignalR;
+
+namespace LineStub
+{
+    /// <summary>
+    /// 指导屏订阅的 hub，消息由 Program 中的接口经 IHubContext 发送
+    /// </summary>
+    public class ChatHub : Hub
+    {
+    }
+}
