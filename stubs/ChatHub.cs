@@ -1,3 +1,4 @@
+// 替身（stand-in）的一部分：代替产线后台的 SignalR hub。
 using Microsoft.AspNetCore.SignalR;
 
 namespace LineStub

@@ -1,4 +1,4 @@
-// 替身（stand-in）：本机没有产线后台与图片服务器，这个小服务代替它们。
+// 替身（stand-in）：本机没有产线后台、图片服务器与 SCADA，这个小服务代替它们。
 // 产线后台：GET /api/Base/GetInitInfo 与 SignalR 的 /chathub，工位状态只保存在内存中；
 // 下面的 /api/Stub/... 用来装载订单、推送步骤、拧紧值与合格次数。
 // 图片服务器：wwwroot 下的空白占位图片 <工位名>/<n>.jpg。
