@@ -4,6 +4,7 @@ using AntDesign;
 using Bunit;
 using Instruction_frant.components;
 using Instruction_frant.config.HttpConfig;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
 using Index = Instruction_frant.Pages.Index;
@@ -54,6 +55,18 @@ namespace Instruction.Tests
         private static string[] MaterialRow(IRenderedComponent<App> cut) =>
             cut.FindAll(".wrap li p span").Select(span => span.TextContent).ToArray();
 
+        /// <summary>
+        /// 连接状态的变化不引起渲染，故轮询等待
+        /// </summary>
+        private static async Task Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 100 && !condition(); i++)
+            {
+                await Task.Delay(100);
+            }
+            Assert.True(condition());
+        }
+
         [Theory]
         [InlineData(2, "VC-2")]
         [InlineData(0, "VC-1")]
@@ -72,13 +85,13 @@ namespace Instruction.Tests
         }
 
         [Fact]
-        public async Task PushedStepTighteningValueAndCountChangeTheScreen()
+        public async Task PushedStepTighteningValueAndCountChangeTheScreenUntilThePageIsLeft()
         {
             await standIn.Post("/api/Stub/Order", Order(1, Bolt, Nut));
             var cut = Render<App>();
             cut.WaitForAssertion(() => Assert.Equal("ORD-7", Box(cut, "当前订单号")), TimeSpan.FromSeconds(10));
             var hub = (HubConnection?)typeof(Index).GetField("hubConnection", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(cut.FindComponent<Index>().Instance);
-            cut.WaitForState(() => hub?.State == HubConnectionState.Connected, TimeSpan.FromSeconds(10));
+            await Until(() => hub?.State == HubConnectionState.Connected);
 
             await standIn.Post("/api/Stub/Step/3");
             cut.WaitForAssertion(() => Assert.Equal(new[] { "螺母", "M-200", "1" }, MaterialRow(cut)), TimeSpan.FromSeconds(10));
@@ -90,6 +103,9 @@ namespace Instruction.Tests
 
             await standIn.Post("/api/Stub/Count/4");
             cut.WaitForAssertion(() => Assert.Equal("4", Box(cut, "拧紧合格次数")), TimeSpan.FromSeconds(10));
+
+            Services.GetRequiredService<NavigationManager>().NavigateTo("/elsewhere");
+            await Until(() => hub!.State == HubConnectionState.Disconnected);
         }
 
         [Theory]

@@ -399,7 +399,7 @@ namespace Instruction_frant.Pages
 			{
 				timer.Dispose();
 			}
-			
+			_ = hubConnection?.DisposeAsync();
 		}
 	}
 }
