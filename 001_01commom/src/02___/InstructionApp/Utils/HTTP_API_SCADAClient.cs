@@ -41,7 +41,11 @@ namespace InstructionApp.Utils
         /// <returns></returns>
         public async Task WriteTags(Dictionary<string, string> tags)
         {
-             await CommonHelpers.HttpPostWithBack(api_write_rootUrl, JsonConvert.SerializeObject(new { tags = tags }));
+             var result = await CommonHelpers.HttpPostWithBack(api_write_rootUrl, JsonConvert.SerializeObject(new { tags = tags }));
+             if (result.StartsWith("接口调用错误"))
+             {
+                 throw new Exception(result);
+             }
         }
     }
 }
