@@ -42,7 +42,7 @@ namespace InstructionApp.Utils
             }
             catch (Exception error)
             {
-                result = "接口调用错误" + error.StackTrace;
+                throw new Exception("接口调用错误", error);
             }
             return result;
         }

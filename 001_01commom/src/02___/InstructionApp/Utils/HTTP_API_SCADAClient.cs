@@ -41,11 +41,7 @@ namespace InstructionApp.Utils
         /// <returns></returns>
         public async Task WriteTags(Dictionary<string, string> tags)
         {
-             var result = await CommonHelpers.HttpPostWithBack(api_write_rootUrl, JsonConvert.SerializeObject(new { tags = tags }));
-             if (result.StartsWith("接口调用错误"))
-             {
-                 throw new Exception(result);
-             }
+             await CommonHelpers.HttpPostWithBack(api_write_rootUrl, JsonConvert.SerializeObject(new { tags = tags }));
         }
     }
 }
