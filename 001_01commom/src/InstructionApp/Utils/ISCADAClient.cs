@@ -6,7 +6,7 @@ namespace InstructionApp.Utils
 {
     public interface ISCADAClient
     {
-        Task<EcsTagVO> ReadTag(string tagUrl);
+        Task<EcsTagVO> ReadTag(string tagName);
         Task WriteTags(Dictionary<string, string> tags);
     }
 }
