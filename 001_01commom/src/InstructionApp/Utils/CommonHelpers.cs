@@ -23,8 +23,7 @@ namespace InstructionApp.Utils
                     streamWriter.Write(contentStr);
                     streamWriter.Close();
                 }
-                WebResponse wResp;
-                wResp = await wReq.GetResponseAsync();
+                WebResponse wResp = await wReq.GetResponseAsync();
                 Stream s = wResp.GetResponseStream();
                 StreamReader sr = new StreamReader(s, Encoding.Default);
                 result = sr.ReadToEnd();
@@ -32,11 +31,7 @@ namespace InstructionApp.Utils
                 wResp.Close();
                 if (stopwatch.ElapsedMilliseconds >= 500)
                 {
-                    if (stopwatch.ElapsedMilliseconds >= 500)
-                    {
-                        Log.Logger.Warning($"对外请求操过500ms,请求时长:{stopwatch.ElapsedMilliseconds}ms,url:{url}");
-                    }
-
+                    Log.Logger.Warning($"对外请求操过500ms,请求时长:{stopwatch.ElapsedMilliseconds}ms,url:{url}");
                 }
 
             }
@@ -57,8 +52,7 @@ namespace InstructionApp.Utils
                 // 设置参数
                 wReq.Method = "GET";
                 wReq.ContentType = "application/json";
-                WebResponse wResp;
-                wResp = await wReq.GetResponseAsync();
+                WebResponse wResp = await wReq.GetResponseAsync();
                 Stream s = wResp.GetResponseStream();
                 StreamReader sr = new StreamReader(s, Encoding.Default);
                 result = sr.ReadToEnd();
@@ -66,10 +60,7 @@ namespace InstructionApp.Utils
                 wResp.Close();
                 if (stopwatch.ElapsedMilliseconds >= 500)
                 {
-                    if (stopwatch.ElapsedMilliseconds >= 500)
-                    {
-                        Log.Logger.Warning($"对外请求操过500ms,请求时长:{stopwatch.ElapsedMilliseconds}ms,url:{url}");
-                    }
+                    Log.Logger.Warning($"对外请求操过500ms,请求时长:{stopwatch.ElapsedMilliseconds}ms,url:{url}");
                 }
             }
             catch (Exception error)
@@ -97,7 +88,7 @@ namespace InstructionApp.Utils
                 }
             }
 
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(builder.ToString());
+            WebRequest req = WebRequest.Create(builder.ToString());
             req.Method = "GET";
             req.ContentType = "application/json";
             Stream stream = req.GetResponse().GetResponseStream();
