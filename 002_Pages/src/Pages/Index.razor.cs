@@ -302,7 +302,7 @@ namespace Instruction_frant.Pages
                 this.Flag = true;
                 this.StateHasChanged();
                 TorlaVoResult<InitResponseDto> resault = await apiService.GetClient().GetFromJsonAsync<TorlaVoResult<InitResponseDto>>("/api/Base/GetInitInfo");
-                if (resault.Code != 1)
+                if (resault.Code != TorlaVoResult<InitResponseDto>.SuccessCode)
                 {
                     await _message.Error(resault.Message);
                     timer = new System.Timers.Timer(10000);

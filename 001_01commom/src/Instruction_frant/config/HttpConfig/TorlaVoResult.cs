@@ -6,7 +6,7 @@ namespace Instruction_frant.config.HttpConfig
     /// <typeparam name="T">包含的具体数据类型</typeparam>
     public class TorlaVoResult<T>
     {
-        private const int SuccessCode = 1;
+        public const int SuccessCode = 1;
 
         /// <summary>
         /// 响应数据
