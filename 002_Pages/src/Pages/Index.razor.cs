@@ -135,7 +135,7 @@ namespace Instruction_frant.Pages
             builder.AddContent(20, material.materialCode);
             builder.CloseElement();
             builder.OpenElement(21, "span");
-            builder.AddContent(22, (object)material.quantity);
+            builder.AddContent(22, material.quantity);
             builder.CloseElement();
             builder.CloseElement();
             builder.CloseElement();
